@@ -15,7 +15,7 @@ class SrBridgeRelayDataHandler : FeatureDataHandlerBase, IFileDataHandler
     /// </summary>
     /// <param name="viewModel">View model associated with data handler</param>
     public SrBridgeRelayDataHandler(FeatureViewModel viewModel)
-        : base(viewModel, Utility.FeatureSet.SrBridgeRelaySwitchedOutput)
+        : base(viewModel, Utility.FeatureSet.SrBridgeRelaySwitchedOutput.FeatureId)
     {
     }
 
