@@ -145,8 +145,8 @@ class SrBridgeRelayDataHandler : FeatureDataHandlerBase, IFileDataHandler
         var script = (SwitchedOutputScriptBase)Script;
 
         // The device write takes a byte array; the setting is a single byte.
-        byte[] transmitTcrDigital = new[] {DataModelInternal.RelayBehavior.Value};
-        ExecuteReadWriteFunction(() => script.QueueWriteRelayBehavior(transmitTcrDigital, WriteNode), FeatureSet.SrBridgeRelaySwitchedOutput.RelayBehavior);
+        byte[] relayBehavior = new[] {DataModelInternal.RelayBehavior.Value};
+        ExecuteReadWriteFunction(() => script.QueueWriteRelayBehavior(relayBehavior, WriteNode), FeatureSet.SrBridgeRelaySwitchedOutput.RelayBehavior);
     }
 
     public override void HandleFeatureDataReceived(string featureName)

@@ -77,7 +77,7 @@ class SwitchedOutputScript : SwitchedOutputScriptBase
     /// <summary>
     /// Offset inside the bank of the relay behaviour byte.
     /// </summary>
-    private const byte ENABLED_ADDR = 0x04;
+    private const byte RELAY_BEHAVIOR_ADDR = 0x04;
 
     public SwitchedOutputScript(ICommunicationManager commManager)
         : base(commManager)
@@ -97,7 +97,7 @@ class SwitchedOutputScript : SwitchedOutputScriptBase
     {
         // Reads exactly one byte and appends it as a new row; the queued read clears the table
         // first so there is only one row.
-        ReadMemoryBank(FEATURE_MB, ENABLED_ADDR, 1, message => FeatureData[FeatureSet.SrBridgeRelaySwitchedOutput.RelayBehavior].Rows.Add(message.Data[0]), node);
+        ReadMemoryBank(FEATURE_MB, RELAY_BEHAVIOR_ADDR, 1, message => FeatureData[FeatureSet.SrBridgeRelaySwitchedOutput.RelayBehavior].Rows.Add(message.Data[0]), node);
     }
 
     /// <summary>
@@ -110,7 +110,7 @@ class SwitchedOutputScript : SwitchedOutputScriptBase
         // The bank is unlocked only for this write and locked again right after, so the order of
         // these three calls must be kept.
         UnlockMemoryBank(FEATURE_MB, node);
-        WriteMemoryBank(FEATURE_MB, ENABLED_ADDR, relayBehavior, node);
+        WriteMemoryBank(FEATURE_MB, RELAY_BEHAVIOR_ADDR, relayBehavior, node);
         LockMemoryBank(FEATURE_MB, node);
     }
 }
