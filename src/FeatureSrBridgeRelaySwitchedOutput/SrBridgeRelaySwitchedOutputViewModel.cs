@@ -162,9 +162,9 @@ namespace FeatureSrBridgeRelaySwitchedOutput
             // This feature has no enabled flag; only the relay behaviour byte is configured.
             HasEnabled = false;
 
-            ((Parameter<byte>)Parameters[FeatureSet.SrBridgeRelaySwitchedOutput.RelayBehavior]).Min = SrBridgeRelaySwitchedOutputViewModelDefaults.RelayBehavior.Keys.Min();
-            ((Parameter<byte>)Parameters[FeatureSet.SrBridgeRelaySwitchedOutput.RelayBehavior]).Max = SrBridgeRelaySwitchedOutputViewModelDefaults.RelayBehavior.Keys.Max();
-            ((Parameter<byte>)Parameters[FeatureSet.SrBridgeRelaySwitchedOutput.RelayBehavior]).Value = 1;
+            RelayBehavior.Min = SrBridgeRelaySwitchedOutputViewModelDefaults.RelayBehavior.Keys.Min();
+            RelayBehavior.Max = SrBridgeRelaySwitchedOutputViewModelDefaults.RelayBehavior.Keys.Max();
+            RelayBehavior.Value = 1;
         }
         #endregion Methods
     }
